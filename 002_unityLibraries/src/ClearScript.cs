@@ -1,5 +1,5 @@
 using UnityEngine;
-using com.dornetro.unityLibraries.LS;
+using static com.dornetro.unityLibraries.LS;
 
 public class ClearScript : SceneryBase, ISceneryBase {
 	public static string clearTargetPackage_AnalyticsTag = "sunkenShip_Clear";
@@ -16,7 +16,7 @@ public class ClearScript : SceneryBase, ISceneryBase {
 		}, UIButtonMessage.Trigger.OnClick);       
 
 		ClickEvent.SetOnClickEvent(this.Find ("clear_button_more"), delegate(){
-            Application.OpenURL("https://play.google.com/store/apps/details?id=com.MIVATRA.moneyPigFarm&referrer=utm_source%3DclearTargetPackage_AnalyticsTag%26utm_medium%3DclearTargetPackage_AnalyticsTag%26utm_content%3DclearTargetPackage_AnalyticsTag");
+            Application.OpenURL("https://play.google.com/store/apps/details?id=com.MIVATRA.moneyPigFarm&referrer=utm_source%3D" + clearTargetPackage_AnalyticsTag + "%26utm_medium%3D" + clearTargetPackage_AnalyticsTag + "%26utm_content%3D" + clearTargetPackage_AnalyticsTag);
 		}, UIButtonMessage.Trigger.OnClick);       
 
 		ClickEvent.SetOnClickEvent(this.Find ("clear_button_next"), delegate(){

@@ -1,5 +1,5 @@
 using UnityEngine;
-using com.dornetro.unityLibraries.LS;
+using static com.dornetro.unityLibraries.LS;
 
 public class GameOverScript : SceneryBase, ISceneryBase {
 	public static string gameOverTargetPackage_AnalyticsTag = "sunkenShip_GameOver";
@@ -16,7 +16,7 @@ public class GameOverScript : SceneryBase, ISceneryBase {
 		}, UIButtonMessage.Trigger.OnClick);       
 
 		ClickEvent.SetOnClickEvent(this.Find ("clear_button_more"), delegate(){
-            Application.OpenURL("https://play.google.com/store/apps/details?id=com.MIVATRA.moneyPigFarm&referrer=utm_source%3DgameOverTargetPackage_AnalyticsTag%26utm_medium%3DgameOverTargetPackage_AnalyticsTag%26utm_content%3DgameOverTargetPackage_AnalyticsTag");
+            Application.OpenURL("https://play.google.com/store/apps/details?id=com.MIVATRA.moneyPigFarm&referrer=utm_source%3D" + gameOverTargetPackage_AnalyticsTag + "%26utm_medium%3D" + gameOverTargetPackage_AnalyticsTag + "%26utm_content%3D" + gameOverTargetPackage_AnalyticsTag);
 		}, UIButtonMessage.Trigger.OnClick);       
 
 		ClickEvent.SetOnClickEvent(this.Find ("clear_button_next"), delegate(){

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
-using com.dornetro.unityLibraries.LS;
+using static com.dornetro.unityLibraries.LS;
 
 public class GameScript : SceneryBase, ISceneryBase {
 	public GameScript(string layoutName) : base(layoutName) { }
@@ -167,7 +167,7 @@ public class GameScript : SceneryBase, ISceneryBase {
 		ParcentageImage ();
 
 		Control.SetBackKeyEvent (() => {
-			Control.changeScenery("Title");
+			Control.changeSencery("Title");
 		});
 	}
 
@@ -701,7 +701,7 @@ public class GameScript : SceneryBase, ISceneryBase {
 			ScriptEvent.CallChangeImagesByFlag();
 			break;
 		case "changescenery()":
-			Control.changeScenery (command[1]);
+			Control.changeSencery (command[1]);
 			break;
 		case "gameclear":
 			Control.changeSencery("Clear");

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using com.dornetro.unityLibraries.LS;
+using static com.dornetro.unityLibraries.LS;
 
 /// <summary>
 /// Hint screen logic. Initialize must run before DisplayHint, because GO is only filled there.

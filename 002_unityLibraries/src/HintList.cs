@@ -7,7 +7,7 @@
 
 using UnityEngine;
 using System.Collections.Generic;
-using com.dornetro.unityLibraries.LS;
+using static com.dornetro.unityLibraries.LS;
 
 /// <summary>
 /// Static screen controller for the paged hint list. Initialize must run once before any other
@@ -117,34 +117,32 @@ public class HintList {
 
 		//12
 		ClickEvent.SetOnClickEvent( GOScroll["hint_list_game_detail12"], () => {
-			// The referrer carries the literal text of the field name, not its value, because the
-			// field is never substituted into the string.
-			Application.OpenURL( "https://play.google.com/store/apps/details?id=com.MIVATRA.escapeFromRedOrBlueCord&referrer=utm_source%3DhintListTargetPackage_AnalyticsTag%26utm_medium%3DhintListTargetPackage_AnalyticsTag%26utm_content%3DhintListTargetPackage_AnalyticsTag");
+			Application.OpenURL( "https://play.google.com/store/apps/details?id=com.MIVATRA.escapeFromRedOrBlueCord&referrer=utm_source%3D" + hintListTargetPackage_AnalyticsTag + "%26utm_medium%3D" + hintListTargetPackage_AnalyticsTag + "%26utm_content%3D" + hintListTargetPackage_AnalyticsTag);
 		}, UIButtonMessage.Trigger.OnClick);
 
 		//13
 		ClickEvent.SetOnClickEvent( GOScroll["hint_list_game_detail13"], () => {
-			Application.OpenURL( "https://play.google.com/store/apps/details?id=com.MIVATRA.escapeFromSlimeToolStore&referrer=utm_source%3DhintListTargetPackage_AnalyticsTag%26utm_medium%3DhintListTargetPackage_AnalyticsTag%26utm_content%3DhintListTargetPackage_AnalyticsTag");
+			Application.OpenURL( "https://play.google.com/store/apps/details?id=com.MIVATRA.escapeFromSlimeToolStore&referrer=utm_source%3D" + hintListTargetPackage_AnalyticsTag + "%26utm_medium%3D" + hintListTargetPackage_AnalyticsTag + "%26utm_content%3D" + hintListTargetPackage_AnalyticsTag);
 		}, UIButtonMessage.Trigger.OnClick);
 
 		//11
 		ClickEvent.SetOnClickEvent( GOScroll["hint_list_game_detail11"], () => {
-			Application.OpenURL( "https://play.google.com/store/apps/details?id=com.MIVATRA.escapeFromSwordAndMagic&referrer=utm_source%3DhintListTargetPackage_AnalyticsTag%26utm_medium%3DhintListTargetPackage_AnalyticsTag%26utm_content%3DhintListTargetPackage_AnalyticsTag");
+			Application.OpenURL( "https://play.google.com/store/apps/details?id=com.MIVATRA.escapeFromSwordAndMagic&referrer=utm_source%3D" + hintListTargetPackage_AnalyticsTag + "%26utm_medium%3D" + hintListTargetPackage_AnalyticsTag + "%26utm_content%3D" + hintListTargetPackage_AnalyticsTag);
 		}, UIButtonMessage.Trigger.OnClick);
 	
 		//21
 		ClickEvent.SetOnClickEvent( GOScroll["hint_list_game_detail21"], () => {
-			Application.OpenURL( "https://play.google.com/store/apps/details?id=com.MIVATRA.moneyPigFarm&referrer=utm_source%3DhintListTargetPackage_AnalyticsTag%26utm_medium%3DhintListTargetPackage_AnalyticsTag%26utm_content%3DhintListTargetPackage_AnalyticsTag");
+			Application.OpenURL( "https://play.google.com/store/apps/details?id=com.MIVATRA.moneyPigFarm&referrer=utm_source%3D" + hintListTargetPackage_AnalyticsTag + "%26utm_medium%3D" + hintListTargetPackage_AnalyticsTag + "%26utm_content%3D" + hintListTargetPackage_AnalyticsTag);
 		}, UIButtonMessage.Trigger.OnClick);
 		
 		//22
 		ClickEvent.SetOnClickEvent( GOScroll["hint_list_game_detail22"], () => {
-			Application.OpenURL( "https://play.google.com/store/apps/details?id=com.MIVATRA.moneyFarm&referrer=utm_source%3DhintListTargetPackage_AnalyticsTag%26utm_medium%3DhintListTargetPackage_AnalyticsTag%26utm_content%3DhintListTargetPackage_AnalyticsTag");
+			Application.OpenURL( "https://play.google.com/store/apps/details?id=com.MIVATRA.moneyFarm&referrer=utm_source%3D" + hintListTargetPackage_AnalyticsTag + "%26utm_medium%3D" + hintListTargetPackage_AnalyticsTag + "%26utm_content%3D" + hintListTargetPackage_AnalyticsTag);
 		}, UIButtonMessage.Trigger.OnClick);
 
 		//23
 		ClickEvent.SetOnClickEvent( GOScroll["hint_list_game_detail23"], () => {
-			Application.OpenURL( "https://play.google.com/store/apps/details?id=com.MIVATRA.wadBillsWar&referrer=utm_source%3DhintListTargetPackage_AnalyticsTag%26utm_medium%3DhintListTargetPackage_AnalyticsTag%26utm_content%3DhintListTargetPackage_AnalyticsTag");
+			Application.OpenURL( "https://play.google.com/store/apps/details?id=com.MIVATRA.wadBillsWar&referrer=utm_source%3D" + hintListTargetPackage_AnalyticsTag + "%26utm_medium%3D" + hintListTargetPackage_AnalyticsTag + "%26utm_content%3D" + hintListTargetPackage_AnalyticsTag);
 		}, UIButtonMessage.Trigger.OnClick);
 	}
 	

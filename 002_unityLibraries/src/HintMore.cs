@@ -7,7 +7,7 @@
 
 using UnityEngine;
 using System.Collections.Generic;
-using com.dornetro.unityLibraries.LS;
+using static com.dornetro.unityLibraries.LS;
 
 /// <summary>
 /// Static controller for the screen that shows a fuller hint. Initialize must run before

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using com.dornetro.unityLibraries.LS;
+using static com.dornetro.unityLibraries.LS;
 
 /// <summary>
 /// Static hint pop-up controller: one shared coin balance and one shared set of panels, so

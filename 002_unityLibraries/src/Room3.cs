@@ -1,6 +1,6 @@
 using UnityEngine; // for unity
 using System.Collections.Generic;
-using com.dornetro.unityLibraries.LS;
+using static com.dornetro.unityLibraries.LS;
 
 public class Room3 : MonoBehaviour {
 ////////////////////////////////////////

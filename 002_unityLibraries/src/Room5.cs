@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
-using com.dornetro.unityLibraries.LS;
+using static com.dornetro.unityLibraries.LS;
 
 /// <summary>
 /// Room 5 holds static state and handlers. Initialize must run before OnChangeRoom or any handler,

@@ -1,5 +1,5 @@
 using UnityEngine;
-using com.dornetro.unityLibraries.LS;
+using static com.dornetro.unityLibraries.LS;
 
 /// <summary>
 /// Static controller for room 4. Initialize must run before OnChangeRoom or ChangeImagesByFlag,

@@ -805,7 +805,7 @@ namespace com.dornetro.unityLibraries
 			public override void Move(int newX, int newY){
 				Vector2 deviceMetrics = ParamSet.UnityMetricsToDeviceScale(newX, newY);
 				nendAdBanner.Layout(new NendUnityPlugin.Layout.NendAdDefaultLayoutBuilder()
-					.Gravity((int)(NendUnityPlugin.Common.Gravity.CENTER_V | NendUnityPlugin.Common.Gravity.CENTER_H))
+					.Gravity((int)(NendUnityPlugin.Common.Gravity.CENTER_VERTICAL | NendUnityPlugin.Common.Gravity.CENTER_HORIZONTAL))
 					.MarginLeft(deviceMetrics.x)
 					.MarginTop(-deviceMetrics.y));
 			}
@@ -821,7 +821,7 @@ namespace com.dornetro.unityLibraries
 				public float rightMargin = 0; 
 				public float topMargin = 0; 
 				public float bottomMargin = 0; 
-				public NendUnityPlugin.Common.Gravity[] gravities = new NendUnityPlugin.Common.Gravity[]{NendUnityPlugin.Common.Gravity.CENTER_H};
+				public NendUnityPlugin.Common.Gravity[] gravities = new NendUnityPlugin.Common.Gravity[]{NendUnityPlugin.Common.Gravity.CENTER_HORIZONTAL};
 				public int x;
 				public int _y = -1;
 				public int y{	
@@ -922,8 +922,8 @@ namespace com.dornetro.unityLibraries
 						case NendUnityPlugin.Common.Gravity.RIGHT:x = (int)(dornetroUnityPlugin2.BASE_WIDTH/2f - width/2 - rightMargin); break;
 						case NendUnityPlugin.Common.Gravity.TOP:y = (int)(dornetroUnityPlugin2.BASE_HEIGHT/2f - height/2 - topMargin); break;
 						case NendUnityPlugin.Common.Gravity.BOTTOM:y = (int)(-dornetroUnityPlugin2.BASE_HEIGHT/2f + height/2 + bottomMargin); break;
-						case NendUnityPlugin.Common.Gravity.CENTER_V: y = 0; break;
-						case NendUnityPlugin.Common.Gravity.CENTER_H: x = 0; break;
+						case NendUnityPlugin.Common.Gravity.CENTER_VERTICAL: y = 0; break;
+						case NendUnityPlugin.Common.Gravity.CENTER_HORIZONTAL: x = 0; break;
 						}
 					}
 				}
@@ -932,7 +932,7 @@ namespace com.dornetro.unityLibraries
 				public ParamSet SetByUnityPosition(int x, int y){
 					// The banner is centred on both axes, and the offset is carried only in
 					// leftMargin and bottomMargin, converted to device scale.
-					gravities = new NendUnityPlugin.Common.Gravity[]{NendUnityPlugin.Common.Gravity.CENTER_V, NendUnityPlugin.Common.Gravity.CENTER_H};
+					gravities = new NendUnityPlugin.Common.Gravity[]{NendUnityPlugin.Common.Gravity.CENTER_VERTICAL, NendUnityPlugin.Common.Gravity.CENTER_HORIZONTAL};
 					this.x = 0;
 					this.y = 0;
 					//左が-dornetroUnityPlugin2.BASE_WIDTH/2 + width/2、下が+-dornetroUnityPlugin2.BASE_HEIGHT/2 + height/2を基準に良い感じに位置を合わせる

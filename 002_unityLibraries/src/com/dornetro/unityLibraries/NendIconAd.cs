@@ -243,9 +243,7 @@ namespace com.dornetro.unityLibraries
                                 this.y = (int)(dornetroUnityPlugin2.BASE_HEIGHT/2 - this.height/2 - this.topMargin);
                                 break;
                             case NendUnityPlugin.Common.Gravity.BOTTOM:
-                                // The bottom margin is subtracted here, which moves the ad further
-                                // down rather than up.
-                                this.y = (int)(-dornetroUnityPlugin2.BASE_HEIGHT/2 + this.height/2 - this.bottomMargin);
+                                this.y = (int)(-dornetroUnityPlugin2.BASE_HEIGHT/2 + this.height/2 + this.bottomMargin);
                                 break;
                             case NendUnityPlugin.Common.Gravity.CENTER_VERTICAL:
                                 this.y = 0;

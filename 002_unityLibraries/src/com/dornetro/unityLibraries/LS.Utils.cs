@@ -1,0 +1,111 @@
+using System;
+using System.Collections.Generic;
+using System.Text.Json;
+using UnityEngine;
+
+namespace com.dornetro.unityLibraries
+{
+	public partial class LS {
+		public interface IAdParamSet {
+			string key { get; set; }
+			AdBase GenerateAd();
+		}
+
+		public class WebViewManager {
+			static int latestPluginIndex = 0;
+
+			//WebViewごとに新しい番号を振る
+			public static int GetPluginIndex(){
+				return latestPluginIndex++;
+			}
+		}
+
+		public class GameObjectUtils {
+			/// <summary>
+			/// Every object below root, by name. Where two share a name, the first one met going
+			/// down the tree is kept.
+			/// </summary>
+			public static Dictionary<string, GameObject> FindAllChildrenGameObject(GameObject root){
+				return FindAllChildrenGameObject(root.transform);
+			}
+
+			public static Dictionary<string, GameObject> FindAllChildrenGameObject(Transform root){
+				Dictionary<string, GameObject> children = new Dictionary<string, GameObject>();
+				foreach(Transform child in root.SelfAndDescendants()){
+					if(child != root && !children.ContainsKey(child.name)){
+						children[child.name] = child.gameObject;
+					}
+				}
+				return children;
+			}
+		}
+
+		public class ImageUtils {
+			public static void ChangeSprite(GameObject target, string spriteName){
+				target.GetComponent<UISprite>().spriteName = spriteName;
+			}
+
+			public static void ChangeSprite(Transform target, string spriteName){
+				ChangeSprite(target.gameObject, spriteName);
+			}
+
+			/// <summary>
+			/// Loads the atlas material and its sprite list (the atlas JSON) into the object's atlas.
+			/// </summary>
+			public static void ChangeAtlasTexture(GameObject atlasHolder, string materialResource, string textResource){
+				UIAtlas atlas = atlasHolder.GetComponent<UIAtlas>();
+				atlas.spriteMaterial = Resources.Load<Material>(materialResource);
+				LS_AtlasJson.LoadSpriteData(atlas, Resources.Load<TextAsset>(textResource));
+			}
+
+			/// <summary>
+			/// Puts the number on digit sprites "number0".."number9": digits[0] takes the ones,
+			/// digits[1] the tens and so on, with leading zeros. Digits beyond the last are cut off.
+			/// </summary>
+			public static void SetImageNumbers(int value, Transform[] digits){
+				int rest = Math.Abs(value);
+				foreach(Transform digit in digits){
+					ChangeSprite(digit, "number" + (rest % 10));
+					rest /= 10;
+				}
+			}
+		}
+
+		public class LS_AtlasJson {
+			/// <summary>
+			/// Reads the frames of an atlas JSON ({"frames": {"name.png": {"frame": {"x","y","w","h"}}}})
+			/// into the atlas's sprite list, named without their extension. No text, no sprites.
+			/// </summary>
+			public static void LoadSpriteData(UIAtlas atlas, TextAsset spriteData){
+				atlas.spriteList.Clear();
+				if(spriteData == null || spriteData.text.Trim() == string.Empty){
+					return;
+				}
+				using(JsonDocument json = JsonDocument.Parse(spriteData.text)){
+					foreach(JsonProperty sprite in json.RootElement.GetProperty("frames").EnumerateObject()){
+						JsonElement frame = sprite.Value.GetProperty("frame");
+						atlas.spriteList.Add(new UISpriteData{
+							name = System.IO.Path.GetFileNameWithoutExtension(sprite.Name),
+							x = frame.GetProperty("x").GetInt32(),
+							y = frame.GetProperty("y").GetInt32(),
+							width = frame.GetProperty("w").GetInt32(),
+							height = frame.GetProperty("h").GetInt32()
+						});
+					}
+				}
+			}
+		}
+
+		public class Input {
+			/// <summary>
+			/// The finger's screen position in LS's base coordinates: the 720x1120 stage fitted to
+			/// the screen, origin at the centre, y up.
+			/// </summary>
+			public static Vector3 GetMousePosition(){
+				float scale = Math.Min(Screen.width / dornetroUnityPlugin2.BASE_WIDTH, Screen.height / dornetroUnityPlugin2.BASE_HEIGHT);
+				Vector3 mouse = UnityEngine.Input.mousePosition;
+				return new Vector3((mouse.x - Screen.width / 2f) / scale, (mouse.y - Screen.height / 2f) / scale, 0);
+			}
+		}
+	}
+}
