@@ -49,12 +49,14 @@ static class Support
         return text;
     }
 
-    /// <summary>The walkthrough's commands up to (not including) the comment that starts with marker.</summary>
-    public static string Route(string marker = null)
+    /// <summary>The walkthrough's commands from the step comment "# Step from:" (or the start) up
+    /// to the step comment "# Step to:" (or the end).</summary>
+    public static string Route(int to = 0, int from = 0)
     {
-        var lines = File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "Walkthrough.player"));
-        int end = marker == null ? lines.Length : Array.FindIndex(lines, l => l.StartsWith(marker));
-        return string.Join("\n", lines.Take(end).Where(l => l.Trim() != "quit"));
+        var lines = File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "Walkthrough.player")).ToList();
+        int start = from == 0 ? 0 : lines.FindIndex(l => l.StartsWith("# Step " + from + ":"));
+        int end = to == 0 ? lines.Count : lines.FindIndex(l => l.StartsWith("# Step " + to + ":"));
+        return string.Join("\n", lines.Skip(start).Take(end - start).Where(l => l.Trim() != "quit")) + "\n";
     }
 
     /// <summary>The part of the Player's output after the last line that starts with this.</summary>

@@ -20,6 +20,7 @@ public class TitleScript : SceneryBase, ISceneryBase {
 	}
 
 	public void OnChangeScenery(){
+		Sound.StopBGM();
 		Control.SetBackKeyEvent( delegate(){
 			AppFinishTimeConfirmAd.Run();
 		});

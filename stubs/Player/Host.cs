@@ -97,8 +97,8 @@ namespace Player
             return go.activeInHierarchy && Math.Abs(p.x) < 1500 && Math.Abs(p.y) < 1500;
         }
 
-        /// <summary>Taps the object: the finger goes down on it, it gets NGUI's OnClick, and a
-        /// frame runs. Returns why a finger could not tap it, or null.</summary>
+        /// <summary>Taps the object: the finger goes down on it, it gets NGUI's OnClick, and two
+        /// frames run, with the finger down and up. Returns why a finger could not tap it, or null.</summary>
         public string Tap(string path)
         {
             var go = Resolve(path);
@@ -113,14 +113,17 @@ namespace Player
             catch (TargetInvocationException e) { Console.WriteLine("[exception] " + e.InnerException); }
             Frame();
             UnityEngine.Input.mouseButtonDown = false;
+            Frame();
             return null;
         }
 
+        /// <summary>The back key, pressed for a frame and let go for the next.</summary>
         public void Back()
         {
             UnityEngine.Input.keysDown.Add(KeyCode.Escape);
             Frame();
             UnityEngine.Input.keysDown.Clear();
+            Frame();
         }
 
         static string PathOf(GameObject go)
@@ -131,7 +134,7 @@ namespace Player
         }
 
         /// <summary>What the screen shows: the active layout and sub-layouts, texts and sprites a
-        /// player sees, what can be tapped, the ads and the music.</summary>
+        /// player sees, what can be tapped, the ads, what sounds, and the atlases loaded.</summary>
         public IEnumerable<string> Show()
         {
             yield return "layout: " + LS.Control.activeLayout;
@@ -144,8 +147,10 @@ namespace Player
             yield return "taps: " + string.Join(" ", seen.Where(g => g.GetComponent<LS.ClickEvent.Listener>() != null).Select(PathOf));
             foreach (var ad in Android.DornetroUnityPlugin2Controller.Describe().Concat(Android.NendPlugin.Describe()))
                 yield return "ad " + ad;
-            foreach (var source in GameObject.AllObjects().SelectMany(g => g.Components).OfType<AudioSource>().Where(a => a.isPlaying && a.loop))
-                yield return "music " + source.clip.name;
+            foreach (var source in GameObject.AllObjects().SelectMany(g => g.Components).OfType<AudioSource>().Where(a => a.isPlaying))
+                yield return (source.loop ? "music " : "sound ") + source.clip.name;
+            foreach (var atlas in GameObject.AllObjects().Select(g => g.GetComponent<UIAtlas>()).Where(a => a != null && a.spriteMaterial != null))
+                yield return "atlas " + atlas.name + ": " + atlas.spriteMaterial.name;
         }
 
         /// <summary>Runs one typed command; false once the game has quit or was told to.</summary>
