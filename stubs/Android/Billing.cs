@@ -22,13 +22,13 @@ public static class GoogleIAB
 {
     public static void consumeProduct(string sku)
     {
-        int i = IAP.androidPurchasedItems.FindIndex(p => p.productId == sku);
+        int i = IAP.ownedPurchases.FindIndex(p => p.productId == sku);
         if (i < 0)
         {
             Console.WriteLine("[device] consume refused: " + sku + " is not owned");
             return;
         }
-        IAP.androidPurchasedItems.RemoveAt(i);
+        IAP.ownedPurchases.RemoveAt(i);
         Console.WriteLine("[device] consumed " + sku);
         GoogleIABEventListener.consumePurchaseSucceededEventCallBack?.Invoke();
     }
@@ -36,6 +36,9 @@ public static class GoogleIAB
 
 public static class IAP
 {
+    /// <summary>What the store says the user owns and has not consumed yet.</summary>
+    public static List<GooglePurchase> ownedPurchases = new List<GooglePurchase>();
+    /// <summary>The owned purchases as of the latest requestProductData.</summary>
     public static List<GooglePurchase> androidPurchasedItems = new List<GooglePurchase>();
 
     static string publicKey;
@@ -60,7 +63,7 @@ public static class IAP
             completionHandler?.Invoke(false, "unpaid");
             return;
         }
-        androidPurchasedItems.Add(new GooglePurchase { productId = productId });
+        ownedPurchases.Add(new GooglePurchase { productId = productId });
         Console.WriteLine("[device] purchased " + productId);
         GoogleIAB.consumeProduct(productId);
         completionHandler?.Invoke(true, null);
@@ -70,6 +73,7 @@ public static class IAP
     {
         var products = new List<IAPProduct>();
         foreach (var sku in androidSkus ?? new string[0]) products.Add(new IAPProduct { productId = sku });
+        androidPurchasedItems = new List<GooglePurchase>(ownedPurchases);
         Console.WriteLine("[device] product data for " + products.Count + " skus");
         completionHandler?.Invoke(products);
     }
@@ -88,6 +92,7 @@ public static class IAP
 
     public static void Reset()
     {
+        ownedPurchases.Clear();
         androidPurchasedItems.Clear();
         publicKey = null;
         pendingCompletion = null;
