@@ -108,6 +108,7 @@ public class GameTests
         Assert.Contains("sprite Game/HintList/scrollView/hint_list_before2: hint_list_before2", shows[2]);
         Assert.Contains("sprite Game/Hint/hint_text: hint_1", shows[3]);
         Assert.Contains("sprite Game/Hint/nowPoint/number_1: number3", shows[3]);
+        Assert.Equal("web view 1 | nend icons NendIconAd_bottom", Ads(shows[3]));
         Assert.Contains("used 3, has 0", output);
         Assert.Contains("sprite Game/HintMore/more_hint_text: more_hint_1", shows[4]);
         Assert.Contains("Game/HintPop/hintCoinGet/hint_popup_yes", shows[5]);
@@ -149,6 +150,8 @@ public class GameTests
         Assert.Contains("[open] market://details?id=YOUR_ANDROID_PACKAGE", output);
         Assert.Contains("utm_source%3DsunkenShip_Clear%26", output);
         Assert.Contains("[open] http://games.example/category.html?category=escape", output);
+        Assert.Equal("web view 0", Ads(shows[0]));
+        Assert.Contains("at (0,1332 1080x265)", shows[0]);
         Assert.Contains("layout: Title", shows[1]);
         Assert.Contains("layout: Title", shows[2]);
         Assert.DoesNotContain("music", shows[2]);
@@ -157,5 +160,25 @@ public class GameTests
         Assert.DoesNotContain("GameQuitAd", shows[4]);
         Assert.Contains("ad nend banner NendBannerAd", shows[4]);
         Assert.EndsWith("[app] quit\n", output);
+    }
+
+    static string Ads(string show)
+    {
+        return string.Join(" | ", show.Split('\n').Where(l => l.StartsWith("ad ")).Select(l => string.Join(" ", l.Split(' ').Skip(1).Take(3))));
+    }
+
+    [Fact]
+    public void EachScreenPlacesItsAds()
+    {
+        string output = Play("show;tap title_button_start;show;tap game_helpIcon;show;tap hint_list_button1;show");
+        string[] shows = output.Split("> show").Skip(1).ToArray();
+        Assert.Equal("nend banner NendBannerAd", Ads(shows[0]));
+        Assert.Equal("web view 0 | nend banner NendBannerAd | nend icons NendIconAd_top", Ads(shows[1]));
+        Assert.Contains("at (0,1540 1080x265)", shows[1]);
+        Assert.Contains("\"marginTop\":238.5}", shows[1]);
+        Assert.Contains("\"marginLeft\":142.5,\"marginTop\":-375}", shows[1]);
+        Assert.Equal("", Ads(shows[2]));
+        Assert.Equal("nend icons NendIconAd_bottom", Ads(shows[3]));
+        Assert.Contains("\"marginLeft\":0,\"marginTop\":165}", shows[3]);
     }
 }

@@ -110,12 +110,12 @@ namespace Android
             shownInterstitial = null;
         }
 
-        /// <summary>One line for each nend ad a player sees now.</summary>
+        /// <summary>One line for each nend banner or icon row a player sees now (an interstitial is
+        /// taken as closed by the player as soon as it was shown).</summary>
         public static IEnumerable<string> Describe()
         {
             foreach (var pair in ads.Where(a => a.Value.visible))
                 yield return "nend " + pair.Value.kind + " " + pair.Key + " " + (pair.Value.layout ?? pair.Value.parameters);
-            if (shownInterstitial != null) yield return "nend interstitial for spot " + shownInterstitial;
         }
 
         public static void Reset()
