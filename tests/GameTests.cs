@@ -63,20 +63,21 @@ public class GameTests
     [Fact]
     public void EventScriptsPauseAtEachMarkAndGoOnWithATap()
     {
-        string output = Play("tap title_button_start;" + Taps(4) + "show;" + Taps(5) + "show;tap Game/Room1/tutorial1;tap Game/Room1/tutorial2;tap room1_slime_sailor;show;"
+        string output = Play("tap title_button_start;" + Taps(4) + "show;wait 2.9;show;" + Taps(5) + "show;tap Game/Room1/tutorial1;tap Game/Room1/tutorial2;tap room1_slime_sailor;show;"
             + Taps(7) + "show");
         string[] shows = output.Split("> show").Skip(1).ToArray();
         Assert.Contains("text Game/BigCharacter/BigTextArea: きゃーー！！", shows[0]);
         Assert.Contains("sprite Game/BigCharacter/BigFace: big_emily_odoroki", shows[0]);
         Assert.Contains("sound Sound/Voice/01", shows[0]);
         Assert.Contains("sound Sound/story_se", shows[0]);
-        Assert.DoesNotContain("EventModeTapArea", shows[1]);
-        Assert.Contains("Game/Room1/tutorial1", shows[1]);
-        Assert.Contains("text Game/MiniCharacter/MiniTextArea: ", shows[2]);
-        Assert.Contains("sprite Game/MiniCharacter/MiniFace: mini_emily_", shows[2]);
-        Assert.Contains("music Sound/BGM1", shows[2]);
-        Assert.DoesNotContain("room1_slime_sailor", shows[3]);
-        Assert.DoesNotContain("text ", shows[3]);
+        Assert.Contains("sprite Game/BigCharacter/BigFace: big_emily_blink", shows[1]);
+        Assert.DoesNotContain("EventModeTapArea", shows[2]);
+        Assert.Contains("Game/Room1/tutorial1", shows[2]);
+        Assert.Contains("text Game/MiniCharacter/MiniTextArea: ", shows[3]);
+        Assert.Contains("sprite Game/MiniCharacter/MiniFace: mini_emily_", shows[3]);
+        Assert.Contains("music Sound/BGM1", shows[3]);
+        Assert.DoesNotContain("room1_slime_sailor", shows[4]);
+        Assert.DoesNotContain("text ", shows[4]);
     }
 
     [Fact]
