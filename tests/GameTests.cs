@@ -92,14 +92,22 @@ public class GameTests
     public void HintsAreBoughtWithCoinsFoundInTheRooms()
     {
         string roomOneCoins = "tap hint_coin1;" + EventTap + "tap room1_table;tap room1detail1_table;tap hint_coin2;" + EventTap + "tap BackToRoomArrow;";
-        string output = Play(Route(6) + "tap game_helpIcon;tap hint_list_button1;show;tap Game/HintPop/hintCoinGet/hint_popup_no;tap Game/HintList/hint_back_arrow;"
+        string pages = "tap hint_page_move_arrow_right;tap hint_page_move_arrow_right;tap hint_page_move_arrow_right;show;tap hint_page_move_arrow_left;show;"
+            + "tap hint_page_move_arrow_left;tap hint_page_move_arrow_left;";
+        string output = Play(Route(6) + "tap game_helpIcon;" + pages + "tap hint_list_button1;show;tap Game/HintPop/hintCoinGet/hint_popup_no;tap Game/HintList/hint_back_arrow;"
             + roomOneCoins + Route(7, 6) + "tap hint_coin3;" + EventTap + Route(10, 7) + "tap room3_box_iron1;tap hint_coin4;" + EventTap + "tap BackToRoomArrow;"
             + "tap game_helpIcon;tap hint_coin_conf;show;tap Game/HintPop/hintCoinRest/hint_popup_batsu;"
             + "tap hint_list_button1;tap Game/HintPop/hintCoinUse/hint_popup_yes;show;tap hint_list_button1;show;"
             + "tap hint_more_hint_before;tap Game/HintPop/hintMoreCoinUse/hint_popup_yes;tap hint_more_hint_after;show;"
             + "tap Game/HintMore/hint_back_list;tap hint_list_button2;show;tap Game/HintPop/hintCoinGet/hint_popup_yes;tap Game/HintPop/hintCoinGet/hint_popup_no;"
             + "tap hint_coin_get;show;tap hint_coin_offerwall;tap hint_coin_charge;tap hint_popup_buy;show;tap hint_popup_cancel;tap Game/HintCoin/hint_back_list;show");
-        string[] shows = output.Split("> show").Skip(1).ToArray();
+        string[] pageShows = output.Split("> show").Skip(1).Take(2).ToArray();
+        Assert.Contains("sprite Game/HintList/scrollView/hint_list_button1: hint_list_button13", pageShows[0]);
+        Assert.DoesNotContain("hint_list_button2:", pageShows[0]);
+        Assert.DoesNotContain("hint_page_move_arrow_right", pageShows[0]);
+        Assert.Contains("sprite Game/HintList/scrollView/hint_list_button4: hint_list_button12", pageShows[1]);
+        Assert.Contains("Game/HintList/scrollView/hint_page_move_arrow_right", pageShows[1]);
+        string[] shows = output.Split("> show").Skip(3).ToArray();
         Assert.Contains("Game/HintPop/hintCoinGet/hint_popup_yes", shows[0]);
         Assert.Contains("has 4", output);
         Assert.Contains("sprite Game/HintList/nowPoint/number_1: number4", shows[1]);
