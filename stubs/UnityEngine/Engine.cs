@@ -11,14 +11,12 @@ namespace UnityEngine
     {
         public float x, y;
         public Vector2(float x, float y) { this.x = x; this.y = y; }
-        public override string ToString() { return "(" + x + ", " + y + ")"; }
     }
 
     public struct Vector3
     {
         public float x, y, z;
         public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
-        public override string ToString() { return "(" + x + ", " + y + ", " + z + ")"; }
     }
 
     public struct Rect
@@ -118,7 +116,6 @@ namespace UnityEngine
     public class Texture : Object
     {
         public int width { get; set; }
-        public int height { get; set; }
     }
 
     public enum TextureFormat { RGBA4444 }

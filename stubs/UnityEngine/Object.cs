@@ -27,8 +27,6 @@ namespace UnityEngine
         {
             return GameObject.AllObjects().SelectMany(g => g.Components).Where(type.IsInstanceOfType).ToArray<Object>();
         }
-
-        public override string ToString() { return name; }
     }
 
     public class Component : Object
@@ -152,8 +150,6 @@ namespace UnityEngine
         public Vector3 localPosition { get; set; }
         public Vector3 localScale { get; set; } = new Vector3(1, 1, 1);
         public Vector3 eulerAngles { get; set; }
-        public int childCount { get { return children.Count; } }
-        public Transform GetChild(int index) { return children[index]; }
 
         public Transform parent
         {
@@ -179,7 +175,7 @@ namespace UnityEngine
             return t;
         }
 
-        public IEnumerable<Transform> SelfAndDescendants()
+        internal IEnumerable<Transform> SelfAndDescendants()
         {
             yield return this;
             foreach (var c in children.ToArray())

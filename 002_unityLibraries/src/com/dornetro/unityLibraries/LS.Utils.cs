@@ -31,12 +31,17 @@ namespace com.dornetro.unityLibraries
 
 			public static Dictionary<string, GameObject> FindAllChildrenGameObject(Transform root){
 				Dictionary<string, GameObject> children = new Dictionary<string, GameObject>();
-				foreach(Transform child in root.SelfAndDescendants()){
-					if(child != root && !children.ContainsKey(child.name)){
+				AddChildren(root, children);
+				return children;
+			}
+
+			static void AddChildren(Transform parent, Dictionary<string, GameObject> children){
+				foreach(Transform child in parent){
+					if(!children.ContainsKey(child.name)){
 						children[child.name] = child.gameObject;
 					}
+					AddChildren(child, children);
 				}
-				return children;
 			}
 		}
 
