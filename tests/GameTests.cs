@@ -28,7 +28,7 @@ public class GameTests
     public void RoomsChangeByArrowsBackAndCloseUpsAndLoadTheirAreasAtlases()
     {
         string output = Play(Route(7) + "show;tap room2_anchor;show;tap BackToRoomArrow;tap RoomChangeArrowRight;show;tap RoomChangeArrowLeft;show;" + Route(22, 7) + "show;tap RoomChangeArrowBack;wait 1;show");
-        string[] shows = output.Split("> show").Skip(1).ToArray();
+        string[] shows = Shows(output);
         Assert.Contains("sub-layouts: Room2\n", shows[0]);
         Assert.Contains("atlas texture_room_1: Image/Room/Stage2/room_stage2_texture1", shows[0]);
         Assert.Contains("sub-layouts: Room2, Room2Detail4\n", shows[1]);
@@ -47,7 +47,7 @@ public class GameTests
     {
         string output = Play(Route(8) + "tap room2detail4_key;show;" + EventTap + "tap Game/ItemArea1;show;tap Game/ItemArea1;show;"
             + Route(28, 9) + "show;" + Route(53, 28) + "show;" + Route(63, 53) + "show;" + Route(69, 63) + "show");
-        string[] shows = output.Split("> show").Skip(1).ToArray();
+        string[] shows = Shows(output);
         Assert.Contains("sprite Game/ItemImage1: item_2", shows[0]);
         Assert.Contains("sprite Game/ItemGet/item: item_get_2", shows[0]);
         Assert.Contains("sprite Game/ItemArea1: game_item_base_selected", shows[1]);
@@ -65,7 +65,7 @@ public class GameTests
     {
         string output = Play("tap title_button_start;" + Taps(4) + "show;wait 2.9;show;" + Taps(5) + "show;tap Game/Room1/tutorial1;tap Game/Room1/tutorial2;tap room1_slime_sailor;show;"
             + Taps(7) + "show");
-        string[] shows = output.Split("> show").Skip(1).ToArray();
+        string[] shows = Shows(output);
         Assert.Contains("text Game/BigCharacter/BigTextArea: きゃーー！！", shows[0]);
         Assert.Contains("sprite Game/BigCharacter/BigFace: big_emily_odoroki", shows[0]);
         Assert.Contains("sound Sound/Voice/01", shows[0]);
@@ -101,13 +101,13 @@ public class GameTests
             + "tap hint_more_hint_before;tap Game/HintPop/hintMoreCoinUse/hint_popup_yes;tap hint_more_hint_after;show;"
             + "tap Game/HintMore/hint_back_list;tap hint_list_button2;show;tap Game/HintPop/hintCoinGet/hint_popup_yes;tap Game/HintPop/hintCoinGet/hint_popup_no;"
             + "tap hint_coin_get;show;tap hint_coin_offerwall;tap hint_coin_charge;tap hint_popup_buy;show;tap hint_popup_cancel;tap Game/HintCoin/hint_back_list;show");
-        string[] pageShows = output.Split("> show").Skip(1).Take(2).ToArray();
+        string[] pageShows = Shows(output).Take(2).ToArray();
         Assert.Contains("sprite Game/HintList/scrollView/hint_list_button1: hint_list_button13", pageShows[0]);
         Assert.DoesNotContain("hint_list_button2:", pageShows[0]);
         Assert.DoesNotContain("hint_page_move_arrow_right", pageShows[0]);
         Assert.Contains("sprite Game/HintList/scrollView/hint_list_button4: hint_list_button12", pageShows[1]);
         Assert.Contains("Game/HintList/scrollView/hint_page_move_arrow_right", pageShows[1]);
-        string[] shows = output.Split("> show").Skip(3).ToArray();
+        string[] shows = Shows(output).Skip(2).ToArray();
         Assert.Contains("Game/HintPop/hintCoinGet/hint_popup_yes", shows[0]);
         Assert.Contains("has 4", output);
         Assert.Contains("sprite Game/HintList/nowPoint/number_1: number4", shows[1]);
@@ -133,7 +133,7 @@ public class GameTests
     {
         string output = Play(Route(77) + "show;wait 2;show;tap game_helpIcon;wait 3;tap Game/HintList/hint_back_arrow;show;wait 420;show;" + Taps(4)
             + "show;tap clear_button_review;tap clear_button_more;tap clear_button_next;show");
-        string[] shows = output.Split("> show").Skip(1).ToArray();
+        string[] shows = Shows(output);
         string Timer(string show) => string.Concat(new[] { 4, 3, 2, 1 }.Select(i => show.Split("sprite Game/timer/number" + i + ": number")[1][0]));
         Assert.Equal("0659", Timer(shows[0]));
         Assert.Contains("music Sound/BGM2", shows[0]);
@@ -155,7 +155,7 @@ public class GameTests
     {
         string output = Play(Route() + "tap clear_button_review;tap clear_button_more;tap clear_button_next;back;show;tap title_button_start;back;show;"
             + "back;show;tap gameQuitAd_button_no;show;back;back");
-        string[] shows = output.Split("> show").Skip(1).ToArray();
+        string[] shows = Shows(output);
         Assert.Contains("[open] market://details?id=YOUR_ANDROID_PACKAGE", output);
         Assert.Contains("utm_source%3DsunkenShip_Clear%26", output);
         Assert.Contains("[open] http://games.example/category.html?category=escape", output);
@@ -180,7 +180,7 @@ public class GameTests
     public void EachScreenPlacesItsAds()
     {
         string output = Play("show;tap title_button_start;show;tap game_helpIcon;show;tap hint_list_button1;show");
-        string[] shows = output.Split("> show").Skip(1).ToArray();
+        string[] shows = Shows(output);
         Assert.Equal("nend banner NendBannerAd", Ads(shows[0]));
         Assert.Equal("web view 0 | nend banner NendBannerAd | nend icons NendIconAd_top", Ads(shows[1]));
         Assert.Contains("at (0,1540 1080x265)", shows[1]);

@@ -59,6 +59,12 @@ static class Support
         return string.Join("\n", lines.Skip(start).Take(end - start).Where(l => l.Trim() != "quit")) + "\n";
     }
 
+    /// <summary>What each `show` in the Player's output printed, in order.</summary>
+    public static string[] Shows(string output)
+    {
+        return output.Split("> show").Skip(1).ToArray();
+    }
+
     /// <summary>The part of the Player's output after the last line that starts with this.</summary>
     public static string After(string output, string marker)
     {

@@ -390,17 +390,14 @@ namespace Android
                 if (w.visible && OnScreen(w.x, w.width))
                     lines.Add("web view " + kv.Key + " " + w.url + " at " + Rect(w.x, w.y, w.width, w.height));
             }
-            foreach (var kv in banners)
+            foreach (var (table, kind) in new[] { (banners, "i-mobile banner"), (iconBanners, "i-mobile icon banner") })
             {
-                var b = kv.Value;
-                if (OnScreen(b.x, b.width))
-                    lines.Add("i-mobile banner " + kv.Key + " spot " + b.spotId + " at " + Rect(b.x, b.y, b.width, b.height));
-            }
-            foreach (var kv in iconBanners)
-            {
-                var b = kv.Value;
-                if (OnScreen(b.x, b.width))
-                    lines.Add("i-mobile icon banner " + kv.Key + " spot " + b.spotId + " at " + Rect(b.x, b.y, b.width, b.height));
+                foreach (var kv in table)
+                {
+                    var b = kv.Value;
+                    if (OnScreen(b.x, b.width))
+                        lines.Add(kind + " " + kv.Key + " spot " + b.spotId + " at " + Rect(b.x, b.y, b.width, b.height));
+                }
             }
             return lines;
         }

@@ -147,9 +147,9 @@ namespace Player
             yield return "taps: " + string.Join(" ", seen.Where(g => g.GetComponent<LS.ClickEvent.Listener>() != null).Select(PathOf));
             foreach (var ad in Android.DornetroUnityPlugin2Controller.Describe().Concat(Android.NendPlugin.Describe()))
                 yield return "ad " + ad;
-            foreach (var source in GameObject.AllObjects().SelectMany(g => g.Components).OfType<AudioSource>().Where(a => a.isPlaying))
+            foreach (var source in UnityEngine.Object.FindObjectsOfType(typeof(AudioSource)).Cast<AudioSource>().Where(a => a.isPlaying))
                 yield return (source.loop ? "music " : "sound ") + source.clip.name;
-            foreach (var atlas in GameObject.AllObjects().Select(g => g.GetComponent<UIAtlas>()).Where(a => a != null && a.spriteMaterial != null))
+            foreach (var atlas in UnityEngine.Object.FindObjectsOfType(typeof(UIAtlas)).Cast<UIAtlas>().Where(a => a.spriteMaterial != null))
                 yield return "atlas " + atlas.name + ": " + atlas.spriteMaterial.name;
         }
 

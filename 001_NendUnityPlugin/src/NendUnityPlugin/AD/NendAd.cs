@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 using NendUnityPlugin.Common;
 using NendUnityPlugin.Layout;
@@ -56,6 +57,8 @@ namespace NendUnityPlugin.AD
 
         public Account account;
         public bool outputLog = false;
+        public Gravity[] gravity;
+        public Margin margin = new Margin();
 
         protected abstract void Create();
 
@@ -65,18 +68,28 @@ namespace NendUnityPlugin.AD
 
         public abstract void Layout(NendAdLayoutBuilder builder);
 
-        /// <summary>The gravities joined into one bit mask; none gives 0.</summary>
-        protected static int GravityMask(Gravity[] gravities)
+        /// <summary>
+        /// What every nend ad hands to the native side on creation: its name, the Android account,
+        /// the gravities joined into one bit mask (none gives 0), the margins and the log flag.
+        /// </summary>
+        protected Dictionary<string, object> Parameters()
         {
             int mask = 0;
-            if (gravities != null)
+            if (gravity != null)
             {
-                foreach (Gravity g in gravities)
+                foreach (Gravity g in gravity)
                 {
                     mask |= (int)g;
                 }
             }
-            return mask;
+            return new Dictionary<string, object> {
+                { "gameObject", gameObject.name },
+                { "apiKey", account.android.apiKey },
+                { "spotID", account.android.spotID },
+                { "gravity", mask },
+                { "margin", new { margin.left, margin.top, margin.right, margin.bottom } },
+                { "outputLog", outputLog }
+            };
         }
     }
 }

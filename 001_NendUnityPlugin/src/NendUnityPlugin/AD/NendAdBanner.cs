@@ -1,5 +1,4 @@
 using System.Text.Json;
-using NendUnityPlugin.Common;
 using NendUnityPlugin.Layout;
 using NendUnityPlugin.Platform;
 
@@ -12,22 +11,14 @@ namespace NendUnityPlugin.AD
     public class NendAdBanner : NendAd
     {
         public BannerSize size = BannerSize.SIZE_320x50;
-        public Gravity[] gravity;
-        public Margin margin = new Margin();
 
         private NendAdBannerInterface _interface = new Platform.Android.AndroidBannerInterface();
 
         protected override void Create()
         {
-            _interface.TryCreateBanner(JsonSerializer.Serialize(new {
-                gameObject = gameObject.name,
-                apiKey = account.android.apiKey,
-                spotID = account.android.spotID,
-                size = size.ToString(),
-                gravity = GravityMask(gravity),
-                margin = new { margin.left, margin.top, margin.right, margin.bottom },
-                outputLog
-            }));
+            var parameters = Parameters();
+            parameters["size"] = size.ToString();
+            _interface.TryCreateBanner(JsonSerializer.Serialize(parameters));
         }
 
         public override void Show()

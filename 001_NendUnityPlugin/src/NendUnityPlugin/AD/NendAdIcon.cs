@@ -14,24 +14,16 @@ namespace NendUnityPlugin.AD
     public class NendAdIcon : NendAd
     {
         public Orientation orientation = Orientation.HORIZONTAL;
-        public Gravity[] gravity;
-        public Margin margin = new Margin();
         public Icon[] icon = new Icon[0];
 
         private NendAdIconInterface _interface = new Platform.Android.AndroidIconInterface();
 
         protected override void Create()
         {
-            _interface.TryCreateIcons(JsonSerializer.Serialize(new {
-                gameObject = gameObject.name,
-                apiKey = account.android.apiKey,
-                spotID = account.android.spotID,
-                orientation = orientation.ToString(),
-                gravity = GravityMask(gravity),
-                margin = new { margin.left, margin.top, margin.right, margin.bottom },
-                icons = icon.Select(i => new { i.size, i.spaceEnabled, i.titleVisible, i.titleColor }).ToArray(),
-                outputLog
-            }));
+            var parameters = Parameters();
+            parameters["orientation"] = orientation.ToString();
+            parameters["icons"] = icon.Select(i => new { i.size, i.spaceEnabled, i.titleVisible, i.titleColor }).ToArray();
+            _interface.TryCreateIcons(JsonSerializer.Serialize(parameters));
         }
 
         public override void Show()

@@ -14,7 +14,6 @@ namespace com.dornetro.unityLibraries
 			public enum Type { Linear }
 
 			class Tween {
-				public Type type;
 				public float duration, from, to, time;
 				public Action<float> onUpdate;
 				public Action onComplete;
@@ -23,7 +22,7 @@ namespace com.dornetro.unityLibraries
 			static Dictionary<string, Tween> tweens = new Dictionary<string, Tween>();
 
 			public static void EasyStart(string name, Type type, float duration, float from, float to, Action<float> onUpdate, Action onComplete){
-				tweens[name] = new Tween{ type = type, duration = duration, from = from, to = to, onUpdate = onUpdate, onComplete = onComplete };
+				tweens[name] = new Tween{ duration = duration, from = from, to = to, onUpdate = onUpdate, onComplete = onComplete };
 			}
 
 			public static void Loop(){
