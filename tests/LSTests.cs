@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net;
 using System.Reflection;
 using Android;
 using com.dornetro.unityLibraries;
@@ -169,9 +170,9 @@ public class LSTests
         int index = ((IMobileBannerAd)banner).paramSet.pluginIndex;
         Assert.Equal(7, Device.banners[index].publisherId);
         banner.Hide();
-        Assert.Equal(1500, Device.banners[index].x);
+        Assert.Equal(1080, Device.banners[index].x);
         banner.Move(0, 0);
-        Assert.Equal(1500, Device.banners[index].x);
+        Assert.Equal(1080, Device.banners[index].x);
         banner.Show();
         Assert.Equal((0, 885), (Device.banners[index].x, Device.banners[index].y));
 
@@ -179,7 +180,7 @@ public class LSTests
         var device = Device.iconBanners[icons.paramSet.pluginIndex];
         Assert.Equal((3, 5, true), (device.spotId, device.icon.number, device.icon.titleEnable));
         icons.Hide();
-        Assert.Equal(1500, device.x);
+        Assert.Equal(1080, device.x);
     }
 
     [Fact]
@@ -235,8 +236,9 @@ public class LSTests
         Assert.True(device.transparent);
         test.ReloadURL("http://banner-host.example/other");
         Assert.Equal("http://banner-host.example/other", device.url);
+        Screen.width = 1600;
         test.Hide();
-        Assert.Equal(1500, device.x);
+        Assert.Equal(1600, device.x);
     }
 
     [Fact]
@@ -286,6 +288,12 @@ public class LSTests
         StartAdServer.article = "5";
         Assert.False(run());
         Globals.appStartCount = 2;
+        var offline = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);
+        offline.Start();
+        WebRequest.DefaultWebProxy = new WebProxy("http://" + offline.LocalEndpoint);
+        offline.Stop();
+        Assert.False(run());
+        StartAdServer.Start();
         StartAdServer.article = "3";
         Assert.False(run());
         StartAdServer.article = "0";

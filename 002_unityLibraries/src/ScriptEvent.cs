@@ -11,7 +11,7 @@ public class ScriptEvent {
 
         if(words.Length >= 2){ words_text = words[1]; }
 
-        if(words_text.Substring(words_text.Length-1, 1) == "@"){
+        if(words_text.EndsWith("@")){
             GameScript.eventPause = true;
             words_text = words_text.Substring(0, words_text.Length-1);
         }
@@ -43,7 +43,7 @@ public class ScriptEvent {
 
         if(words.Length >= 2){ words_text = words[1]; }
 
-        if(words_text.Substring(words_text.Length-1, 1) == "@"){
+        if(words_text.EndsWith("@")){
             GameScript.eventPause = true;
             words_text = words_text.Substring(0, words_text.Length-1);
         }
@@ -75,7 +75,7 @@ public class ScriptEvent {
             GameScript.ObjectMoveOut(GameScript.GO["NoCharacter"]);
         }
 
-        if(words_text.Substring(words_text.Length-1, 1) == "@"){
+        if(words_text.EndsWith("@")){
             GameScript.eventPause = true;
             words_text = words_text.Substring(0, words_text.Length-1);
         }
@@ -97,7 +97,7 @@ public class ScriptEvent {
 
         if(words.Length >= 2){ words_text = words[1]; }
 
-        if(words_text.Substring(words_text.Length-1, 1) == "@"){
+        if(words_text.EndsWith("@")){
             GameScript.eventPause = true;
             words_text = words_text.Substring(0, words_text.Length-1);
         }

@@ -116,6 +116,7 @@ namespace UnityEngine
     public class Texture : Object
     {
         public int width { get; set; }
+        public int height { get; set; }
     }
 
     public enum TextureFormat { RGBA4444 }

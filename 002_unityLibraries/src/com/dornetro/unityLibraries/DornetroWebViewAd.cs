@@ -104,9 +104,9 @@ namespace com.dornetro.unityLibraries
             public override void Hide()
             {
                 if (!_isVisible) { return; }
-                // Hiding works by moving the webview to x=1500 instead of destroying it, so it
-                // keeps its size and loaded page.
-                dornetroUnityPlugin2.moveWebview(paramSet.pluginIndex, 1500, 0, (int)rect.width, (int)rect.height);
+                // Hiding works by moving the webview past the screen's right edge instead of
+                // destroying it, so it keeps its size and loaded page.
+                dornetroUnityPlugin2.moveWebview(paramSet.pluginIndex, dornetroUnityPlugin2.getScreenWidth(), 0, (int)rect.width, (int)rect.height);
                 _isVisible = false;
             }
 
@@ -367,32 +367,38 @@ namespace com.dornetro.unityLibraries
                 //まずは、前回の背景か確認
                 String preResult = PlayerPrefs.GetString("LS_appStartRectangle", "0");
 
-                // サーバーから背景URLを取得
-                System.Net.HttpWebRequest req = (System.Net.HttpWebRequest)System.Net.WebRequest.Create("http://start-ad.example/appStartRectangle/get_new_article_api.php?app_id=" + Globals.dornetroAppId);
-                // This is a synchronous HTTP request, so the constructor blocks until the server
-                // responds. A network failure throws an exception out of Init or Run.
-                System.Net.HttpWebResponse res = (System.Net.HttpWebResponse)req.GetResponse();
-                System.IO.Stream resStrm = res.GetResponseStream();
-                System.Text.Encoding enc = System.Text.Encoding.GetEncoding("utf-8");
-                System.IO.StreamReader sr = new System.IO.StreamReader(resStrm, enc);
-                //読み込む文字数
-                char[] cs = new char[256];
-
-                int len = sr.Read(cs, 0, 256);
                 string result = "0";
-                // Only the last non-empty chunk of up to 256 characters is kept, so a response
-                // longer than 256 characters loses its earlier part.
-                while (len > 0)
+                try
                 {
-                    string str = new string(cs, 0, len);
-                    if (str != string.Empty)
-                        result = str;
-                    len = sr.Read(cs, 0, 256);
+                    // サーバーから背景URLを取得
+                    System.Net.HttpWebRequest req = (System.Net.HttpWebRequest)System.Net.WebRequest.Create("http://start-ad.example/appStartRectangle/get_new_article_api.php?app_id=" + Globals.dornetroAppId);
+                    req.Timeout = req.ReadWriteTimeout = 3000;
+                    // This is a synchronous HTTP request, so the constructor blocks until the server
+                    // responds or the timeout passes. A network failure means no ad this start.
+                    System.Net.HttpWebResponse res = (System.Net.HttpWebResponse)req.GetResponse();
+                    System.IO.Stream resStrm = res.GetResponseStream();
+                    System.Text.Encoding enc = System.Text.Encoding.GetEncoding("utf-8");
+                    System.IO.StreamReader sr = new System.IO.StreamReader(resStrm, enc);
+                    //読み込む文字数
+                    char[] cs = new char[256];
+
+                    int len = sr.Read(cs, 0, 256);
+                    // Only the last non-empty chunk of up to 256 characters is kept, so a response
+                    // longer than 256 characters loses its earlier part.
+                    while (len > 0)
+                    {
+                        string str = new string(cs, 0, len);
+                        if (str != string.Empty)
+                            result = str;
+                        len = sr.Read(cs, 0, 256);
+                    }
+
+                    sr.Close();
+
+                    res.Close();
                 }
-
-                sr.Close();
-
-                res.Close();
+                catch (System.Net.WebException) { return; }
+                catch (System.IO.IOException) { return; }
 
                 int test;
 
@@ -594,6 +600,7 @@ namespace com.dornetro.unityLibraries
             {
                 if (FiveStarReview.displaying) { return; }
                 if (AppStartTimeRectangleAd.isVisible) { return; }
+                if (AppFinishTimeConfirmAd.isVisible) { return; }
                 // Guards against opening the ad twice or opening it over the other dialogs.
                 if (isVisible) { return; }
 
@@ -785,9 +792,8 @@ namespace com.dornetro.unityLibraries
                 {
                     SetRandomIV();
                 }
-                // The hex IV, 16 characters long, is placed in front of the hex ciphertext. ASCII
-                // encoding replaces characters outside ASCII.
-                return ByteToHex(InitVector) + ByteToHex(Encrypt_CBC(System.Text.Encoding.ASCII.GetBytes(pt)));
+                // The hex IV, 16 characters long, is placed in front of the hex ciphertext.
+                return ByteToHex(InitVector) + ByteToHex(Encrypt_CBC(System.Text.Encoding.UTF8.GetBytes(pt)));
             }
 
 
@@ -801,7 +807,7 @@ namespace com.dornetro.unityLibraries
                 // The first 16 hex characters are read back as the 8-byte IV. This also changes
                 // the IV used by later encryptions on this instance.
                 IV = HexToByte(ct.Substring(0, 16));
-                return System.Text.Encoding.ASCII.GetString(Decrypt_CBC(HexToByte(ct.Substring(16)))).Replace("\0", string.Empty);
+                return System.Text.Encoding.UTF8.GetString(Decrypt_CBC(HexToByte(ct.Substring(16)))).Replace("\0", string.Empty);
             }
 
             /// <summary>
@@ -832,7 +838,7 @@ namespace com.dornetro.unityLibraries
             public string Encrypt_ECB(string pt)
             {
                 // 文字列をバイト列に変換
-                return ByteToHex(Encrypt_ECB(System.Text.Encoding.ASCII.GetBytes(pt)));
+                return ByteToHex(Encrypt_ECB(System.Text.Encoding.UTF8.GetBytes(pt)));
 
             }
 
@@ -847,7 +853,7 @@ namespace com.dornetro.unityLibraries
                 // 16進数の文字列を数字のバイト列に変換
 
                 // 文字列をバイト列に変換
-                return System.Text.Encoding.ASCII.GetString(Decrypt_ECB(HexToByte(ct))).Replace("\0", string.Empty);
+                return System.Text.Encoding.UTF8.GetString(Decrypt_ECB(HexToByte(ct))).Replace("\0", string.Empty);
             }
 
             /// <summary>

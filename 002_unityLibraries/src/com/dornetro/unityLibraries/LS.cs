@@ -98,7 +98,7 @@ namespace com.dornetro.unityLibraries
 					if(tex.format != TextureFormat.RGBA4444){
 						Debug.LogWarning("テクスチャ '" + tex.name + "' のフォーマットが間違っている可能性があります\n規定のフォーマットは以下の通りです\nTexture Type : Advanced\nGenerate Mip Maps : false\nFormat : Automatic 16 bits\n");
 					}
-					mega += tex.width * tex.width / (1024.0f * 1024.0f);
+					mega += tex.width * tex.height / (1024.0f * 1024.0f);
 				}
 				Debug.LogWarning("現在、1024ピクセル換算で" + mega + "枚のテクスチャが使用されています\n38.5枚までは正常動作することが確認されています" );
 			}
@@ -130,8 +130,7 @@ namespace com.dornetro.unityLibraries
 				Debug.LogError("LS :  LS_Layout is not set!");
 				return;
 			}
-			LS_Layout.AddComponent<UIAtlas>();
-			LS_Atlas = LS_Layout.GetComponent<UIAtlas>();
+			LS_Atlas = LS_Layout.AddComponent<UIAtlas>();
 			LS_Atlas.spriteMaterial 	= Resources.Load(atlasResouce) as Material;
 			LS_AtlasJson.LoadSpriteData(LS_Atlas, Resources.Load(textResouce) as TextAsset);
 		}
@@ -543,9 +542,9 @@ namespace com.dornetro.unityLibraries
 				if(!_isVisible){
 					return;
 				}
-				// The banner is moved to x 1500 instead of being removed. The rect is kept, so
-				// Show can restore it by calling UpdatePosSub.
-				dornetroUnityPlugin2.moveIMobileBanner(paramSet.pluginIndex, 1500, 0, (int)rect.width, (int)rect.height);
+				// The banner is moved past the screen's right edge instead of being removed. The
+				// rect is kept, so Show can restore it by calling UpdatePosSub.
+				dornetroUnityPlugin2.moveIMobileBanner(paramSet.pluginIndex, dornetroUnityPlugin2.getScreenWidth(), 0, (int)rect.width, (int)rect.height);
 				_isVisible = false;
 			}
 			/// <summary>
@@ -685,9 +684,9 @@ namespace com.dornetro.unityLibraries
                 if(!_isVisible){
                     return;
                 }
-                // Moved off screen to x 1500, the same way as the i-mobile banner, and restored
-                // from rect by Show.
-                dornetroUnityPlugin2.moveIMobileIconBanner(paramSet.pluginIndex, 1500, 0, (int)rect.width, (int)rect.height);
+                // Moved past the screen's right edge, the same way as the i-mobile banner, and
+                // restored from rect by Show.
+                dornetroUnityPlugin2.moveIMobileIconBanner(paramSet.pluginIndex, dornetroUnityPlugin2.getScreenWidth(), 0, (int)rect.width, (int)rect.height);
                 _isVisible = false;
             }
             public override void Move(int newX, int newY)
