@@ -130,8 +130,8 @@ namespace com.dornetro.unityLibraries
                 // rect. The top-left corner is the screen centre plus the scaled offset minus half
                 // the scaled size.
                 rect = new Rect(
-                    (int)(dornetroUnityPlugin2.getScreenWidth() / 2 + dornetroUnityPlugin2.getRatioCalculatedSize(paramSet.x) - dornetroUnityPlugin2.getRatioCalculatedSize(paramSet.width / 2)),
-                    (int)(dornetroUnityPlugin2.getScreenHeight() / 2 - dornetroUnityPlugin2.getRatioCalculatedSize(paramSet.y) - dornetroUnityPlugin2.getRatioCalculatedSize(paramSet.height / 2)),
+                    dornetroUnityPlugin2.getScreenWidth() / 2 + dornetroUnityPlugin2.getRatioCalculatedSize(paramSet.x) - dornetroUnityPlugin2.getRatioCalculatedSize(paramSet.width / 2),
+                    dornetroUnityPlugin2.getScreenHeight() / 2 - dornetroUnityPlugin2.getRatioCalculatedSize(paramSet.y) - dornetroUnityPlugin2.getRatioCalculatedSize(paramSet.height / 2),
                     dornetroUnityPlugin2.getRatioCalculatedSize(paramSet.width),
                     dornetroUnityPlugin2.getRatioCalculatedSize(paramSet.height));
             }
@@ -653,7 +653,7 @@ namespace com.dornetro.unityLibraries
                 back_normal.MakePixelPerfect();
                 // The back panel is 780 units tall, which spans the top and bottom caps placed at
                 // ±380 with 20 units of overlap.
-                back_normal.height = (int)(380 * 2 + 20);
+                back_normal.height = 380 * 2 + 20;
 
                 AddObject(1, 380, "appStartRectangle_back_top");
                 AddObject(1, -380, "appStartRectangle_back_bottom");
