@@ -26,7 +26,7 @@ public class GameOverScript : SceneryBase, ISceneryBase {
 
     public void OnChangeScenery(){
         Globals.flags["countdown"] = false;
-        GameScript.default_time_limit_minute = 7;
+        GameScript.time_limit_minute = 7;
 		GameScript.default_time_limit_second = 0f;
         Sound.StopBGM();
         

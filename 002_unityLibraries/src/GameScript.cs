@@ -26,7 +26,7 @@ public class GameScript : SceneryBase, ISceneryBase {
 	public static int selectItemNum = 0;
 
 	public static float default_time_limit_second = 0;
-	public static int default_time_limit_minute = 7;
+	public static int time_limit_minute = 7;
 
 	public static bool countdown = false;
 
@@ -141,7 +141,7 @@ public class GameScript : SceneryBase, ISceneryBase {
 		// The seconds start from the stored default and the minutes are forced back to 7, so every
 		// entry to this screen shows 7:00 with the default seconds at 0.
 		time_limit = default_time_limit_second;
-		default_time_limit_minute = 7;
+		time_limit_minute = 7;
 
 		if(!Globals.flags["countdown"]){
 			ObjectMoveOut(GO["timer"]);
@@ -177,7 +177,7 @@ public class GameScript : SceneryBase, ISceneryBase {
 	/// items 26 to 29 are cleared, so the player starts it again holding only item 26.
 	/// </summary>
 	public static void CountdownRestart(){
-		default_time_limit_minute = 7;
+		time_limit_minute = 7;
 		default_time_limit_second = 0;
 		Globals.flags ["countdown"] = true;
 
@@ -510,7 +510,7 @@ public class GameScript : SceneryBase, ISceneryBase {
 		time_limit_int = (int)time_limit;
 
 		ImageUtils.SetImageNumbers(time_limit_int,new Transform[]{Find("timer/number1").transform,Find("timer/number2").transform});
-		ImageUtils.SetImageNumbers(default_time_limit_minute,new Transform[]{Find("timer/number3").transform,Find("timer/number4").transform});
+		ImageUtils.SetImageNumbers(time_limit_minute,new Transform[]{Find("timer/number3").transform,Find("timer/number4").transform});
 	}
 
 
@@ -531,14 +531,14 @@ public class GameScript : SceneryBase, ISceneryBase {
 
 			// The game ends only once both the seconds and the minutes have run out; the seconds
 			// alone reaching zero just rolls over into the next minute below.
-			if(time_limit <= 0 && default_time_limit_minute <= 0){
+			if(time_limit <= 0 && time_limit_minute <= 0){
 				Globals.flags["countdown"] = false;
 				StartEventMode("text もう…@ emily_ikari", "text ダメね@ emily_ikari", "text 最後にあなたと少しだけ冒険@ emily_hohoemi", "text 出来てよかった@ emily_warai", "gameover");
 			}else if(time_limit <= 0){
 				// A minute is borrowed here, so the display goes from 7:00 to 6:59 and so on; with
 				// the minute count at 0 the next zero of the seconds is the last one.
 				time_limit = 60;
-				default_time_limit_minute--;
+				time_limit_minute--;
 				TimeLimitImage();
 			}
 		}

@@ -19,8 +19,8 @@ public class ScriptEvent {
         GameScript.textArea.text = words_text;
 
         if(words.Length >= 3){
-            string thisLivedAt = words[2];
-            string[] faceWords = thisLivedAt.Split('_');
+            string faceName = words[2];
+            string[] faceWords = faceName.Split('_');
 
             //bodyだけ自動で混ぜる。bodyに関しては分かるから
             ImageUtils.ChangeSprite(GameScript.GO["MiniCharacter"].transform.Find("MiniBody"), "mini_" + faceWords[0] + "_body");
