@@ -113,8 +113,8 @@ namespace com.dornetro.unityLibraries
 		/// depth instead of LS_LayoutDepth. This must be called before Set_LS_Atlas,
 		/// Set_LS_AtlasFromHierarchy or the first DummyAd.
 		/// </summary>
-		static public void Set_LS_Layout(GameObject l){
-			LS_Layout = l;//タグで探しても良い
+		static public void Set_LS_Layout(GameObject layout){
+			LS_Layout = layout;//タグで探しても良い
 			if( LS_Layout.GetComponent<UIPanel>() == null){
 				LS_Layout.AddComponent<UIPanel>().depth = LS_LayoutDepth;;
 			}
