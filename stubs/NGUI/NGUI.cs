@@ -1,8 +1,9 @@
 // Stand-in for the NGUI user-interface library (global namespace): widgets that hold what they
-// would draw (sprite names, label texts, sizes, alpha), atlases with their sprite lists, and the
-// NGUITools helpers the game calls. Nothing is drawn.
+// would draw (sprite names, label texts, sizes, alpha), atlases with their sprite lists, NGUIJson
+// (an atlas's sprite list from its JSON) and the NGUITools helpers the game calls. Nothing is drawn.
 using System.Collections.Generic;
 using System.Linq;
+using System.Text.Json;
 using UnityEngine;
 
 public class UIRect : MonoBehaviour
@@ -59,6 +60,34 @@ public class UIAtlas : MonoBehaviour
 public class UIButtonMessage : MonoBehaviour
 {
     public enum Trigger { OnClick }
+}
+
+public static class NGUIJson
+{
+    /// <summary>
+    /// Reads the frames of an atlas JSON ({"frames": {"name.png": {"frame": {"x","y","w","h"}}}})
+    /// into the atlas's sprite list, named without their extension. No text, no sprites.
+    /// </summary>
+    public static void LoadSpriteData(UIAtlas atlas, TextAsset spriteData)
+    {
+        atlas.spriteList.Clear();
+        if (spriteData == null || spriteData.text.Trim() == string.Empty) return;
+        using (JsonDocument json = JsonDocument.Parse(spriteData.text))
+        {
+            foreach (JsonProperty sprite in json.RootElement.GetProperty("frames").EnumerateObject())
+            {
+                JsonElement frame = sprite.Value.GetProperty("frame");
+                atlas.spriteList.Add(new UISpriteData
+                {
+                    name = System.IO.Path.GetFileNameWithoutExtension(sprite.Name),
+                    x = frame.GetProperty("x").GetInt32(),
+                    y = frame.GetProperty("y").GetInt32(),
+                    width = frame.GetProperty("w").GetInt32(),
+                    height = frame.GetProperty("h").GetInt32()
+                });
+            }
+        }
+    }
 }
 
 public static class NGUITools

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Text.Json;
 using UnityEngine;
 
 namespace com.dornetro.unityLibraries
@@ -60,7 +59,7 @@ namespace com.dornetro.unityLibraries
 			public static void ChangeAtlasTexture(GameObject atlasHolder, string materialResource, string textResource){
 				UIAtlas atlas = atlasHolder.GetComponent<UIAtlas>();
 				atlas.spriteMaterial = Resources.Load<Material>(materialResource);
-				LS_AtlasJson.LoadSpriteData(atlas, Resources.Load<TextAsset>(textResource));
+				NGUIJson.LoadSpriteData(atlas, Resources.Load<TextAsset>(textResource));
 			}
 
 			/// <summary>
@@ -72,31 +71,6 @@ namespace com.dornetro.unityLibraries
 				foreach(Transform digit in digits){
 					ChangeSprite(digit, "number" + (rest % 10));
 					rest /= 10;
-				}
-			}
-		}
-
-		public class LS_AtlasJson {
-			/// <summary>
-			/// Reads the frames of an atlas JSON ({"frames": {"name.png": {"frame": {"x","y","w","h"}}}})
-			/// into the atlas's sprite list, named without their extension. No text, no sprites.
-			/// </summary>
-			public static void LoadSpriteData(UIAtlas atlas, TextAsset spriteData){
-				atlas.spriteList.Clear();
-				if(spriteData == null || spriteData.text.Trim() == string.Empty){
-					return;
-				}
-				using(JsonDocument json = JsonDocument.Parse(spriteData.text)){
-					foreach(JsonProperty sprite in json.RootElement.GetProperty("frames").EnumerateObject()){
-						JsonElement frame = sprite.Value.GetProperty("frame");
-						atlas.spriteList.Add(new UISpriteData{
-							name = System.IO.Path.GetFileNameWithoutExtension(sprite.Name),
-							x = frame.GetProperty("x").GetInt32(),
-							y = frame.GetProperty("y").GetInt32(),
-							width = frame.GetProperty("w").GetInt32(),
-							height = frame.GetProperty("h").GetInt32()
-						});
-					}
 				}
 			}
 		}

@@ -132,7 +132,7 @@ namespace com.dornetro.unityLibraries
 			}
 			LS_Atlas = LS_Layout.AddComponent<UIAtlas>();
 			LS_Atlas.spriteMaterial 	= Resources.Load(atlasResouce) as Material;
-			LS_AtlasJson.LoadSpriteData(LS_Atlas, Resources.Load(textResouce) as TextAsset);
+			NGUIJson.LoadSpriteData(LS_Atlas, Resources.Load(textResouce) as TextAsset);
 		}
 		/// <summary>
 		/// The atlas is stored only when LS_Layout is already set. Otherwise the given atlas is
