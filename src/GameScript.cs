@@ -281,7 +281,7 @@ public class GameScript : SceneryBase, ISceneryBase {
 			if(Globals.itemBag[i] == 0){
 				// Empty slots are moved off screen to x = 1500, the same place ObjectMoveOut uses,
 				// so they are not drawn.
-				GO["ItemImage"+i].transform.localPosition = new Vector3(1500, 0, 0);
+				GO["ItemImage"+i].transform.localPosition = outerOfStagePosition;
 				ImageUtils.ChangeSprite(GO ["ItemArea"+i],"game_item_base");
 			}else{
 				// Slot i is placed at x = -405 + 95*i, so slots 1 to 5 land at -310, -215, -120,
@@ -731,7 +731,7 @@ public class GameScript : SceneryBase, ISceneryBase {
 	/// anything shown with ObjectMoveIn must sit at local (0,0,0) in its layout.
 	/// </summary>
 	public static void ObjectMoveOut(Transform TF){
-		TF.localPosition = new Vector3 (1500, 0, 0);
+		TF.localPosition = outerOfStagePosition;
 	}
 
 	public static void ObjectMoveIn(UISprite US){

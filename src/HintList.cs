@@ -198,7 +198,7 @@ public class HintList {
 				GOScroll["hint_page_move_arrow_right"].transform.localPosition = new Vector3(  300, -260, 0);
 				// Moving an arrow to x = 1500 hides it off screen instead of deactivating it, so
 				// it keeps its click handler.
-				GOScroll["hint_page_move_arrow_left"].transform.localPosition = new Vector3( 1500,    0, 0);
+				GOScroll["hint_page_move_arrow_left"].transform.localPosition = outerOfStagePosition;
 				GOScroll["hint_list_button1"].transform.localPosition = new Vector3(    0,  190, 0);
 				GOScroll["hint_list_button2"].transform.localPosition = new Vector3(    0,   80, 0);
 				GOScroll["hint_list_button3"].transform.localPosition = new Vector3(    0,  -30, 0);
@@ -207,11 +207,11 @@ public class HintList {
 
 			//最終ページ
 			case 4:	
-				GOScroll["hint_page_move_arrow_right"].transform.localPosition = new Vector3( 1500,    0, 0);
+				GOScroll["hint_page_move_arrow_right"].transform.localPosition = outerOfStagePosition;
 				GOScroll["hint_page_move_arrow_left"].transform.localPosition = new Vector3(- 300, -260, 0);
-				GOScroll["hint_list_button2"].transform.localPosition = new Vector3( 1500,    0, 0);
-				GOScroll["hint_list_button3"].transform.localPosition = new Vector3( 1500,    0, 0);
-				GOScroll["hint_list_button4"].transform.localPosition = new Vector3( 1500,    0, 0);
+				GOScroll["hint_list_button2"].transform.localPosition = outerOfStagePosition;
+				GOScroll["hint_list_button3"].transform.localPosition = outerOfStagePosition;
+				GOScroll["hint_list_button4"].transform.localPosition = outerOfStagePosition;
 
 				ImageUtils.ChangeSprite( GOScroll["hint_list_before" + 2], "dummy");
 				ImageUtils.ChangeSprite( GOScroll["hint_list_before" + 3], "dummy");

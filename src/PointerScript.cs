@@ -10,7 +10,7 @@ public class PointerScript : MonoBehaviour {
 				Control.layouts["Game"].transform.Find("tapEffect").localPosition = new Vector3(tapPoint.x, tapPoint.y, 0f);
 				Control.layouts["Game"].transform.Find("tapEffect").GetComponent<UISprite>().alpha = result;
 			}, delegate(){
-				Control.layouts["Game"].transform.Find("tapEffect").localPosition = new Vector3(1500f, 0f, 0f);
+				Control.layouts["Game"].transform.Find("tapEffect").localPosition = outerOfStagePosition;
 				Control.layouts["Game"].transform.Find("tapEffect").GetComponent<UISprite>().alpha = 1;
 			});
 		}

@@ -157,13 +157,13 @@ public class Room1 : MonoBehaviour
 			// collected coin off screen so it can no longer be clicked.
 			GO["hint_coin1"].transform.localPosition = new Vector3(-330, 50, 0);
 		}else{
-			GO["hint_coin1"].transform.localPosition = new Vector3(1500, 0, 0);
+			GO["hint_coin1"].transform.localPosition = outerOfStagePosition;
 		}
 		
 		if(!Globals.coinFlags["hintCoin2Get"]){
 			GO_detail2["hint_coin2"].transform.localPosition = new Vector3(-325, -55, 0);
 		}else{
-			GO_detail2["hint_coin2"].transform.localPosition = new Vector3(1500, 0, 0);
+			GO_detail2["hint_coin2"].transform.localPosition = outerOfStagePosition;
 		}
 
 		if(!Globals.flags["changeBackground"])

@@ -240,7 +240,7 @@ public class Room2 : MonoBehaviour
         //  入手後
         else
         {
-            GO["hint_coin3"].transform.localPosition = new Vector3(1500, 0, 0);
+            GO["hint_coin3"].transform.localPosition = outerOfStagePosition;
         }
         //  甲板へ繋がる扉選択前
         if (!Globals.flags["boatTap"])

@@ -136,7 +136,7 @@ public class Room3 : MonoBehaviour {
 			// click handler stays attached.
 			GO_detail1["hint_coin4"].transform.localPosition = new Vector3(155, 215, 0);
 		} else {
-			GO_detail1["hint_coin4"].transform.localPosition = new Vector3(1500, 0, 0);
+			GO_detail1["hint_coin4"].transform.localPosition = outerOfStagePosition;
 		}
 		
 		GameScript.ObjectMoveOut(GO["room3_fog"]);

@@ -214,7 +214,7 @@ public class Room4 : MonoBehaviour {
       // its object stays active and keeps its click handler.
       GO ["hint_coin5"].transform.localPosition = new Vector3 (290f, 150f, 0f);
     } else {
-      GO ["hint_coin5"].transform.localPosition = new Vector3 (1500f, 0f, 0f);
+      GO ["hint_coin5"].transform.localPosition = outerOfStagePosition;
     }
 
     // Story state decides visibility: before key 13 is used, the closed door shows and the boat

@@ -219,7 +219,7 @@ public class Room5:MonoBehaviour{
 				// it off screen.
 				GO["hint_coin6"].transform.localPosition=new Vector3(-5,60,0);
 			}else{
-				GO["hint_coin6"].transform.localPosition=new Vector3(1500,0,0);
+				GO["hint_coin6"].transform.localPosition=outerOfStagePosition;
 			}
 
 

@@ -211,7 +211,7 @@ public class Room6 : MonoBehaviour
         }
         else
         {
-            GO["hint_coin7"].transform.localPosition = new Vector3(1500, 0, 0);
+            GO["hint_coin7"].transform.localPosition = outerOfStagePosition;
         }
 
         //room6 rack

@@ -179,7 +179,7 @@ public class Room7 :MonoBehaviour {
 			// deactivating it, so its click handler stays registered.
 			GO_detail1["hint_coin8"].transform.localPosition = new Vector3(110, 200, 0);
 		}else{
-			GO_detail1["hint_coin8"].transform.localPosition = new Vector3(1500, 0, 0);
+			GO_detail1["hint_coin8"].transform.localPosition = outerOfStagePosition;
 		}
 		
 		//冒険者の亀裂
@@ -313,7 +313,7 @@ public class Room7 :MonoBehaviour {
 				GameScript.ObjectMoveIn(GO_detail2["room7detail2_quest2"]);
 				GameScript.ObjectMoveOut(GO_detail2["room7detail2_quest3"]);
 				
-				GO_detail4["ship_pos"].transform.localPosition = new Vector3(1500, 0, 0);
+				GO_detail4["ship_pos"].transform.localPosition = outerOfStagePosition;
 
 				GameScript.ObjectMoveIn(GO_detail4["room7detail4_ship1"]);
 				GameScript.ObjectMoveIn(GO_detail4["room7detail4_button_ok"]);
@@ -324,7 +324,7 @@ public class Room7 :MonoBehaviour {
 				GameScript.ObjectMoveOut(GO_detail2["room7detail2_quest2"]);
 				GameScript.ObjectMoveIn(GO_detail2["room7detail2_quest3"]);
 				
-				GO_detail4["ship_pos"].transform.localPosition = new Vector3(1500, 0, 0);
+				GO_detail4["ship_pos"].transform.localPosition = outerOfStagePosition;
 
 				GameScript.ObjectMoveIn(GO_detail4["room7detail4_ship1"]);
 				GameScript.ObjectMoveOut(GO_detail4["room7detail4_button_ok"]);
